@@ -87,6 +87,15 @@ public class DSSDKEvents : MonoBehaviour
         }
     }
 
+    public void OnDsInit(string result)
+    {
+        if (OnDsInitEvent != null)
+        {
+            var resultInt = Convert.ToInt32(result);
+            OnDsInitEvent((DSSDK.DSInitType)resultInt);
+        }
+    }
+
     public void OnActivateOfferFailed(string error)
     {
         if (OnActivateOfferFailedEvent != null)
