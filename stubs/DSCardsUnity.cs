@@ -54,16 +54,18 @@ namespace cards.digitalstar.digitalstarcardssdk.unity
 
         public void GetClusterData(string clusterId, bool isFirstStart)
         {
-            string path = Path.Combine(Folder(), clusterId + ".json");
             if (!initialised)
             {
                 Send("OnGetClusterDataFailed", 2);
+                return;
             }
-            else if (string.IsNullOrEmpty(clusterId) || !File.Exists(path))
+            if (string.IsNullOrEmpty(clusterId) || !File.Exists(ClusterPath(clusterId)))
             {
                 Send("OnGetClusterDataFailed", 1);
+                return;
             }
-            else if (Offers(File.ReadAllText(path)).Count == 0)
+            string json = File.ReadAllText(ClusterPath(clusterId));
+            if (Offers(json).Count == 0)
             {
                 Send("OnGetClusterDataFailed", 4);
             }
@@ -73,7 +75,7 @@ namespace cards.digitalstar.digitalstarcardssdk.unity
             }
             else
             {
-                Send("OnGetClusterDataSuccess", File.ReadAllText(path));
+                Send("OnGetClusterDataSuccess", json);
             }
         }
 
@@ -100,7 +102,7 @@ namespace cards.digitalstar.digitalstarcardssdk.unity
             {
                 Send("OnOpenClusterFailed", 3);
             }
-            else if (!File.Exists(Path.Combine(Folder(), clusterId + ".json")))
+            else if (!File.Exists(ClusterPath(clusterId)))
             {
                 Send("OnOpenClusterFailed", 2);
             }
@@ -172,6 +174,11 @@ namespace cards.digitalstar.digitalstarcardssdk.unity
                 offers.AddRange(array.EnumerateArray());
             }
             return offers;
+        }
+
+        private static string ClusterPath(string clusterId)
+        {
+            return Path.Combine(Folder(), clusterId + ".json");
         }
 
         private static string Folder()
