@@ -82,8 +82,7 @@ public class DSSDKEvents : MonoBehaviour
         {
             // Parsing happens only when there is a subscriber. A non-numeric string throws
             // FormatException, and a number outside the enum is cast without any check.
-            var errorInt = Convert.ToInt32(error);  
-            OnGetClusterDataFailedEvent((DSSDK.DSClusterDataType)errorInt);
+            OnGetClusterDataFailedEvent((DSSDK.DSClusterDataType)Convert.ToInt32(error));
         }
     }
 
@@ -91,8 +90,7 @@ public class DSSDKEvents : MonoBehaviour
     {
         if (OnDsInitEvent != null)
         {
-            var resultInt = Convert.ToInt32(result);
-            OnDsInitEvent((DSSDK.DSInitType)resultInt);
+            OnDsInitEvent((DSSDK.DSInitType)Convert.ToInt32(result));
         }
     }
 
@@ -100,8 +98,7 @@ public class DSSDKEvents : MonoBehaviour
     {
         if (OnActivateOfferFailedEvent != null)
         {
-            var errorInt = Convert.ToInt32(error);
-            OnActivateOfferFailedEvent((DSSDK.DSActivateOffer)errorInt);
+            OnActivateOfferFailedEvent((DSSDK.DSActivateOffer)Convert.ToInt32(error));
         }
     }
 
@@ -109,8 +106,7 @@ public class DSSDKEvents : MonoBehaviour
     {
         if (OnOpenOfferFailedEvent != null)
         {
-            var errorInt = Convert.ToInt32(error);
-            OnOpenOfferFailedEvent((DSSDK.DSOpenClusterOrOfferType)errorInt);
+            OnOpenOfferFailedEvent((DSSDK.DSOpenClusterOrOfferType)Convert.ToInt32(error));
         }
     }
 
@@ -118,8 +114,7 @@ public class DSSDKEvents : MonoBehaviour
     {
         if (OnOpenClusterFailedEvent != null)
         {
-            var errorInt = Convert.ToInt32(error);
-            OnOpenClusterFailedEvent((DSSDK.DSOpenClusterOrOfferType)errorInt);
+            OnOpenClusterFailedEvent((DSSDK.DSOpenClusterOrOfferType)Convert.ToInt32(error));
         }
     }
 
